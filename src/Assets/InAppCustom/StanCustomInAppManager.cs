@@ -188,7 +188,7 @@ public class StanCustomInAppManager : MonoBehaviour
                 GameConstants.Instance.GemChange(pack4Quantity);
                 break;
 
-            case "noAds":
+            case "tdnoads":
                 {
                     PlayerPrefs.SetInt("IsNoAdsPurchased", 1);
                     isNoAdsPurchased = true;

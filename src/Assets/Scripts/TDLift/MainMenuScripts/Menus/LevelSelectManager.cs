@@ -18,7 +18,9 @@ public enum SelectLevelButtonEvents
     HARD,
     MEDIUM,
     EASY,
-    None,
+    NONE,
+    PREV,
+    NEXT,
 }
 
 public enum GameDifficulty
