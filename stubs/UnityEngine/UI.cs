@@ -50,6 +50,8 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
+
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
     public sealed class Image : Graphic

@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+
+namespace Host
+{
+    // Plays the player's touches, one line each (see README): tap NAME, tap X Y, drag NAME X Y, key KEY,
+    // wait SECONDS, show, quit.
+    public sealed class Touches
+    {
+        readonly TextWriter output;
+
+        public Touches(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        // Runs one line; false when the run is over.
+        public bool Run(string line)
+        {
+            string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                return true;
+            }
+            output.WriteLine("> " + line.Trim());
+            switch (words[0])
+            {
+                case "tap":
+                    if (words.Length == 3 && TryPoint(words[1], words[2], out Vector2 point))
+                    {
+                        Touch(WorldToScreen(point), null);
+                    }
+                    else if (words.Length == 2)
+                    {
+                        GameObject target = Target(words[1]);
+                        if (target != null)
+                        {
+                            Touch(Engine.ScreenPointOf(target), target);
+                        }
+                    }
+                    else
+                    {
+                        Usage();
+                    }
+                    break;
+                case "drag":
+                    if (words.Length == 4 && TryPoint(words[2], words[3], out Vector2 to))
+                    {
+                        GameObject target = Target(words[1]);
+                        if (target != null)
+                        {
+                            Drag(target, WorldToScreen(to));
+                        }
+                    }
+                    else
+                    {
+                        Usage();
+                    }
+                    break;
+                case "key":
+                    if (words.Length == 2 && Enum.TryParse(words[1], out KeyCode key))
+                    {
+                        Engine.PressKey(key);
+                        Engine.Step();
+                    }
+                    else
+                    {
+                        Usage();
+                    }
+                    break;
+                case "wait":
+                    if (words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                    {
+                        Engine.Run(seconds);
+                    }
+                    else
+                    {
+                        Usage();
+                    }
+                    break;
+                case "show":
+                    foreach (string text in VisibleTexts())
+                    {
+                        output.WriteLine(text);
+                    }
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Usage();
+                    break;
+            }
+            return !Engine.QuitRequested;
+        }
+
+        void Usage()
+        {
+            output.WriteLine("Touches: tap NAME | tap X Y | drag NAME X Y | key KEY | wait SECONDS | show | quit");
+        }
+
+        static bool TryPoint(string x, string y, out Vector2 point)
+        {
+            bool ok = float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out float px);
+            ok &= float.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out float py);
+            point = new Vector2(px, py);
+            return ok;
+        }
+
+        static Vector2 WorldToScreen(Vector2 world)
+        {
+            return Camera.main.WorldToScreenPoint(world);
+        }
+
+        static bool OnScreen(Vector2 screen)
+        {
+            return screen.x >= 0f && screen.x <= Screen.width && screen.y >= 0f && screen.y <= Screen.height;
+        }
+
+        // The object a player can touch: shown and on the screen.
+        GameObject Target(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null)
+            {
+                output.WriteLine("Nothing named " + name + " is shown");
+                return null;
+            }
+            if (!OnScreen(Engine.ScreenPointOf(target)))
+            {
+                output.WriteLine(name + " is not on the screen");
+                return null;
+            }
+            return target;
+        }
+
+        static void Touch(Vector2 screen, GameObject target)
+        {
+            Engine.MovePointer(screen, target);
+            Engine.PressPointer();
+            Engine.Step();
+            Engine.ReleasePointer();
+            Engine.Step();
+        }
+
+        // Presses the object, slides out of it in a few frames and lets go at the point.
+        static void Drag(GameObject target, Vector2 to)
+        {
+            Vector2 from = Engine.ScreenPointOf(target);
+            Engine.MovePointer(from, target);
+            Engine.PressPointer();
+            Engine.Step();
+            const int frames = 10;
+            for (int i = 1; i <= frames; i++)
+            {
+                Engine.MovePointer(Vector2.Lerp(from, to, (float)i / frames), null);
+                Engine.Step();
+            }
+            Engine.ReleasePointer();
+            Engine.Step();
+        }
+
+        // Every text a player would see: shown, not faded out, on the screen; with its object's path.
+        public static List<string> VisibleTexts()
+        {
+            List<string> texts = new List<string>();
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (!go.activeInHierarchy || !OnScreen(Engine.ScreenPointOf(go)))
+                {
+                    continue;
+                }
+                Text ui = go.GetComponent<Text>();
+                TextMesh mesh = go.GetComponent<TextMesh>();
+                TextMeshPro pro = go.GetComponent<TextMeshPro>();
+                string text = null;
+                if (ui != null && ui.enabled && ui.color.a > 0f && !FadedOut(go))
+                {
+                    text = ui.text;
+                }
+                else if (mesh != null && mesh.color.a > 0f && go.transform.lossyScale.x != 0f)
+                {
+                    text = mesh.text;
+                }
+                else if (pro != null)
+                {
+                    text = pro.text;
+                }
+                if (!string.IsNullOrEmpty(text))
+                {
+                    texts.Add(PathOf(go.transform) + ": " + text.Replace("\n", " "));
+                }
+            }
+            return texts;
+        }
+
+        static bool FadedOut(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.alpha <= 0.01f)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+    }
+}
