@@ -180,6 +180,7 @@ namespace Host
             handler.scrollRect = scrollView.gameObject.AddComponent<ScrollRect>();
             RectTransform content = Host.Build.Rect("Content", scrollView, Top, Vector2.zero, new Vector2(0f, 1000f));
             content.anchorMin = new Vector2(0f, 1f);
+            content.anchorMax = new Vector2(1f, 1f);
             content.pivot = new Vector2(0.5f, 1f);
             GridLayoutGroup grid = content.gameObject.AddComponent<GridLayoutGroup>();
             grid.constraintCount = 2;

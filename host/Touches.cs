@@ -131,7 +131,7 @@ namespace Host
                 output.WriteLine("Nothing named " + name + " is shown");
                 return null;
             }
-            if (!OnScreen(Engine.ScreenPointOf(target)))
+            if (!OnScreen(Engine.ScreenPointOf(target)) || ScrolledAway(target))
             {
                 output.WriteLine(name + " is not on the screen");
                 return null;
@@ -171,7 +171,7 @@ namespace Host
             List<string> texts = new List<string>();
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (!go.activeInHierarchy || !OnScreen(Engine.ScreenPointOf(go)))
+                if (!go.activeInHierarchy || !OnScreen(Engine.ScreenPointOf(go)) || ScrolledAway(go))
                 {
                     continue;
                 }
@@ -197,6 +197,22 @@ namespace Host
                 }
             }
             return texts;
+        }
+
+        // Outside the view of the scroll view it is in.
+        static bool ScrolledAway(GameObject go)
+        {
+            Vector2 point = Engine.ScreenPointOf(go);
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                if (t.GetComponent<ScrollRect>() != null)
+                {
+                    Vector2 center = Engine.ScreenPointOf(t.gameObject);
+                    Rect view = ((RectTransform)t).rect;
+                    return Mathf.Abs(point.y - center.y) > view.height / 2f || Mathf.Abs(point.x - center.x) > view.width / 2f;
+                }
+            }
+            return false;
         }
 
         static bool FadedOut(GameObject go)
