@@ -173,8 +173,12 @@ namespace Host
             level.mainMenuManager = manager;
             level.animator = Host.Build.Animator(go, ("Idle", 0f), ("LevelScreen", 0.5f), ("LevelScreenReverse", 0.5f));
             Transform t = go.transform;
-            level.rightSideTablelas = Host.Build.Sprite("RightBoards", t, new Vector3(5.5f, 1f, 0f), 1.5f, 4f).gameObject;
-            level.leftSideTablelas = Host.Build.Sprite("LeftBoards", t, new Vector3(-5.5f, 1f, 0f), 1.5f, 4f).gameObject;
+            // The boards hang from the top corners; LevelSelectManager swings them up off the screen and down.
+            level.rightSideTablelas = Host.Build.Go("RightBoards", t, new Vector3(Host.Build.ScreenRight, 5f, 0f));
+            level.leftSideTablelas = Host.Build.Go("LeftBoards", t, new Vector3(-Host.Build.ScreenRight, 5f, 0f));
+            Sign("Play", level.rightSideTablelas.transform, new Vector3(3.9f, -7.6f, -0.1f), "Play", MainMenuButtonEvents.Play);
+            Sign("SelectBonus", level.rightSideTablelas.transform, new Vector3(3.9f, -6.3f, -0.1f), "Bonuses", MainMenuButtonEvents.SelectBonus);
+            Sign("BackFromSelectLevel", level.leftSideTablelas.transform, new Vector3(3.9f, -7.6f, -0.1f), "Back", MainMenuButtonEvents.BackFromSelectLevel);
             level.difficultyInfoText = Host.Build.Go("DifficultyInfo", t, new Vector3(0f, 2.9f, 0f)).AddComponent<TextMeshPro>();
 
             string[] names = { "Easy", "Medium", "Hard" };
@@ -204,9 +208,6 @@ namespace Host
             level.incomeText = Host.Build.Label("Income", p, new Vector3(0f, -1.5f, -0.1f), "");
             level.prevButton = Sign("PREV", p, new Vector3(-4f, 0.6f, -0.1f), "<", levelEvent: SelectLevelButtonEvents.PREV).gameObject;
             level.nextButton = Sign("NEXT", p, new Vector3(4f, 0.6f, -0.1f), ">", levelEvent: SelectLevelButtonEvents.NEXT).gameObject;
-            Sign("Play", p, new Vector3(5f, -2.6f, -0.1f), "Play", MainMenuButtonEvents.Play);
-            Sign("SelectBonus", p, new Vector3(5f, -1.3f, -0.1f), "Bonuses", MainMenuButtonEvents.SelectBonus);
-            Sign("BackFromSelectLevel", p, new Vector3(-5f, -2.6f, -0.1f), "Back", MainMenuButtonEvents.BackFromSelectLevel);
             level.currentGemPanel = Host.Build.Sprite("GemPanel", p, new Vector3(4.8f, 2.8f, -0.1f), 1.5f, 0.8f).gameObject;
             manager.levelSelectScreen = level;
         }
@@ -219,9 +220,9 @@ namespace Host
             MarketButtonEvents[] events = { MarketButtonEvents.Pack1, MarketButtonEvents.Pack2, MarketButtonEvents.Pack3, MarketButtonEvents.Pack4 };
             for (int i = 0; i < 4; i++)
             {
-                Transform pack = Sign("Pack" + (i + 1), parent, new Vector3(-6f + i * 4f, y, -0.1f), null, marketEvent: events[i]).transform;
-                prices[i] = Host.Build.Label("Price", pack, new Vector3(0f, -0.6f, -0.01f), "");
-                quantities[i] = Host.Build.Label("Quantity", pack, new Vector3(0f, 0.6f, -0.01f), "");
+                Transform pack = Sign("Pack" + (i + 1), parent, new Vector3(-4.8f + i * 3.2f, y, -0.1f), null, marketEvent: events[i]).transform;
+                prices[i] = Host.Build.Label("Price", pack, new Vector3(0f, -0.5f, -0.01f), "");
+                quantities[i] = Host.Build.Label("Quantity", pack, new Vector3(0f, 0.5f, -0.01f), "");
             }
             setter.pack1PriceGO = prices[0];
             setter.pack2PriceGO = prices[1];
@@ -233,10 +234,10 @@ namespace Host
             setter.pack4QuantityGO = quantities[3];
             if (!train)
             {
-                GameObject noads = Sign("Noads", parent, new Vector3(-4f, y - 2f, -0.1f), "No Ads", marketEvent: MarketButtonEvents.Noads).gameObject;
-                setter.noadsPriceGO = Host.Build.Label("Price", noads.transform, new Vector3(0f, -0.6f, -0.01f), "");
+                GameObject noads = Sign("Noads", parent, new Vector3(-3f, -4.4f, -0.1f), "No Ads", marketEvent: MarketButtonEvents.Noads).gameObject;
+                setter.noadsPriceGO = Host.Build.Label("Price", noads.transform, new Vector3(0f, 0.5f, -0.01f), "");
                 setter.noadsButton = noads;
-                Sign("RestorePurchase", parent, new Vector3(0f, y - 2f, -0.1f), "Restore", marketEvent: MarketButtonEvents.RestorePurchase);
+                Sign("RestorePurchase", parent, new Vector3(0f, -4.4f, -0.1f), "Restore", marketEvent: MarketButtonEvents.RestorePurchase);
             }
             return setter;
         }
@@ -244,8 +245,9 @@ namespace Host
         void Market()
         {
             GameObject go = Host.Build.Go("MarketScreen", null, new Vector3(Host.Build.ScreenRight * 2f, 0f, -0.5f));
-            manager.mainMarket = Packs(go.transform, -2f, false);
-            Sign("MarketBack", go.transform, new Vector3(6.5f, -4.2f, -0.1f), "Back", MainMenuButtonEvents.MarketBack);
+            // Outside the part of the screen that the zoomed camera shows the bonus screen in.
+            manager.mainMarket = Packs(go.transform, 4.2f, false);
+            Sign("MarketBack", go.transform, new Vector3(6.5f, -4.4f, -0.1f), "Back", MainMenuButtonEvents.MarketBack);
         }
 
         void BonusSelect()
@@ -254,16 +256,16 @@ namespace Host
             BonusSeletManager bonus = go.AddComponent<BonusSeletManager>();
             bonus.animator = Host.Build.Animator(go, ("Idle", 0f), ("SelectBonus", 0.5f), ("SelectBonusReverse", 0.5f));
             Transform t = go.transform;
-            bonus.mineWarning = Host.Build.Label("MineWarning", t, new Vector3(-5f, 0.3f, -0.1f), "Not enough mines").gameObject;
-            bonus.currentGemText = Host.Build.Label("BonusGems", t, new Vector3(-7f, 0.3f, -0.1f), "");
+            bonus.mineWarning = Host.Build.Label("MineWarning", t, new Vector3(-3.5f, -0.6f, -0.1f), "Not enough mines").gameObject;
+            bonus.currentGemText = Host.Build.Label("BonusGems", t, new Vector3(-5.5f, -0.6f, -0.1f), "");
             bonus.bonusHidePos = Host.Build.Go("HidePos", t, new Vector3(0f, -8f, 0f)).transform;
             bonus.selectedBonusPos = new[]
             {
-                Host.Build.Go("Seat1", t, new Vector3(-2f, 0.3f, 0f)).transform,
-                Host.Build.Go("Seat2", t, new Vector3(2f, 0.3f, 0f)).transform,
+                Host.Build.Go("Seat1", t, new Vector3(-1.5f, -0.6f, 0f)).transform,
+                Host.Build.Go("Seat2", t, new Vector3(1.5f, -0.6f, 0f)).transform,
             };
 
-            bonus.selectBonusInfoPanel = Host.Build.Go("BonusInfo", t, new Vector3(5.5f, 0.3f, -0.2f));
+            bonus.selectBonusInfoPanel = Host.Build.Go("BonusInfo", t, new Vector3(4.5f, -0.6f, -0.2f));
             Transform info = bonus.selectBonusInfoPanel.transform;
             bonus.selectedBonusRenderer = Host.Build.Sprite("BonusImage", info, new Vector3(-1f, 0.4f, 0f), 0.8f, 0.8f);
             bonus.selectedBonusInfoText = Host.Build.Go("BonusInfoText", info, new Vector3(0.8f, 0.4f, 0f)).AddComponent<TextMeshPro>();
@@ -276,10 +278,10 @@ namespace Host
             SelectBonusButtons cancel = Host.Build.Sign("Cancel", info, new Vector3(0.9f, -0.6f, 0f), "Cancel", 1.2f, 0.6f).AddComponent<SelectBonusButtons>();
             cancel.bonusSelectManager = bonus;
             cancel.currEvent = SelectBonusButtons.ConfirmationButton.CANCELPURCHASE;
-            SelectBonusButtons toMarket = Host.Build.Sign("GoToMarket", t, new Vector3(-3f, -4.2f, -0.1f), "Get Mines").AddComponent<SelectBonusButtons>();
+            SelectBonusButtons toMarket = Host.Build.Sign("GoToMarket", t, new Vector3(-2f, -3.1f, -0.1f), "Get Mines").AddComponent<SelectBonusButtons>();
             toMarket.bonusSelectManager = bonus;
             toMarket.currEvent = SelectBonusButtons.ConfirmationButton.MARKET;
-            Sign("BackFromSelectBonus", t, new Vector3(-6.5f, -4.2f, -0.1f), "Back", MainMenuButtonEvents.BackFromSelectBonus);
+            Sign("BackFromSelectBonus", t, new Vector3(-5f, -3.1f, -0.1f), "Back", MainMenuButtonEvents.BackFromSelectBonus);
 
             bonus.bonuses = Host.Build.Go("Bonuses", t).transform;
             (Bonus bonus, int price, string info)[] all =
@@ -299,7 +301,7 @@ namespace Host
             };
             for (int i = 0; i < all.Length; i++)
             {
-                Vector3 place = new Vector3(-6.5f + (i % 6) * 2.6f, i < 6 ? 3.3f : 1.8f, -0.1f);
+                Vector3 place = new Vector3(-5f + (i % 6) * 2f, i < 6 ? 2.8f : 1.2f, -0.1f);
                 GameObject b = Host.Build.Sign(all[i].bonus.ToString(), bonus.bonuses, place, null, 1f, 1f);
                 Host.Build.Go("Effect", b.transform).AddComponent<ParticleSystem>();
                 SingleBonusButton single = b.AddComponent<SingleBonusButton>();
@@ -320,16 +322,17 @@ namespace Host
             DynamicMarketManager train = trainGo.AddComponent<DynamicMarketManager>();
             Transform tr = trainGo.transform;
             Packs(tr, 0f, true);
-            SelectBonusButtons back = Host.Build.Sign("TrainMarketBack", tr, new Vector3(6.5f, -2f, -0.1f), "Back").AddComponent<SelectBonusButtons>();
+            SelectBonusButtons back = Host.Build.Sign("TrainMarketBack", tr, new Vector3(5.2f, -1.5f, -0.1f), "Back").AddComponent<SelectBonusButtons>();
             back.bonusSelectManager = bonus;
             back.currEvent = SelectBonusButtons.ConfirmationButton.MARKETBACK;
-            train.currentGem = Host.Build.Label("TrainGems", tr, new Vector3(-7f, 1.5f, -0.1f), "");
+            train.currentGem = Host.Build.Label("TrainGems", tr, new Vector3(-5.5f, 1.2f, -0.1f), "");
             train.wheelsSupport = Host.Build.Sprite("WheelsSupport", tr, new Vector3(0f, -1.2f, 0f), 14f, 0.3f).gameObject;
             train.mainWheels = Wheels("MainWheel", tr, -1.6f, 2);
             train.middleWheels = Wheels("MiddleWheel", tr, -1.8f, 2);
             train.backWheels = Wheels("BackWheel", tr, -2f, 2);
             train.frontWheels = Wheels("FrontWheel", tr, -2.2f, 2);
             bonus.dynamicMarketManager = train;
+            trainGo.SetActive(false);
             manager.bonusSelectScreen = bonus;
             go.SetActive(false);
         }

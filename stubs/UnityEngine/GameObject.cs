@@ -141,6 +141,8 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
+        // The object's own components, then its children's depth first, leaving out children that are
+        // inactive themselves unless includeInactive.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
@@ -150,14 +152,13 @@ namespace UnityEngine
 
         static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy)
-            {
-                return;
-            }
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children)
             {
-                CollectInChildren(child.gameObject, includeInactive, found);
+                if (includeInactive || child.gameObject.activeSelf)
+                {
+                    CollectInChildren(child.gameObject, includeInactive, found);
+                }
             }
         }
 
