@@ -106,7 +106,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo field)
         {
-            if (field.IsInitOnly || field.IsLiteral || field.IsNotSerialized)
+            if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 return false;
             }
@@ -135,7 +135,7 @@ namespace UnityEngine
             {
                 return true;
             }
-            return type.IsSerializable && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type);
+            return type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type);
         }
 
         static object Copy(object value, Type type, Dictionary<Object, Object> map)

@@ -433,9 +433,11 @@ namespace UnityEngine
             Time.Advance();
             Physics2D.Simulate(Time.deltaTime);
             Input.DeliverEvents();
-            foreach (MonoBehaviour mb in pendingStart.ToArray())
+            // What a Start creates starts in this frame too.
+            while (pendingStart.Count > 0)
             {
-                pendingStart.Remove(mb);
+                MonoBehaviour mb = pendingStart[0];
+                pendingStart.RemoveAt(0);
                 if (!mb.isDestroyed && !mb.started && mb.enabledNow && mb.gameObject.activeInHierarchy)
                 {
                     mb.started = true;
