@@ -172,7 +172,7 @@ namespace Host
             for (int i = 0; i < 20; i++)
             {
                 bool flying = i % 4 == 3;
-                opponents.opponents[i] = Opponent("Opponent" + (i + 1), 5 + i * 4, 5 + i * 2, 1f + (i % 5) * 0.1f, flying, false);
+                opponents.opponents[i] = Opponent("Opponent" + (i + 1), 2 + i * 2, 5 + i, 1f + (i % 5) * 0.1f, flying, false);
             }
         }
 
