@@ -58,30 +58,24 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        // Moves one float value, read and written through the given accessors.
+        static Tweener FloatTo(object target, float endValue, float duration, Func<float> get, Action<float> set)
         {
             return To(target, duration, () =>
             {
-                float start = target.position.x;
-                return (t =>
-                {
-                    Vector3 p = target.position;
-                    target.position = new Vector3(Lerp(start, endValue, t), p.y, p.z);
-                }, Math.Abs(endValue - start));
+                float start = get();
+                return (t => set(Lerp(start, endValue, t)), Math.Abs(endValue - start));
             });
+        }
+
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return FloatTo(target, endValue, duration, () => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z));
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.position.y;
-                return (t =>
-                {
-                    Vector3 p = target.position;
-                    target.position = new Vector3(p.x, Lerp(start, endValue, t), p.z);
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z));
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
@@ -95,28 +89,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.localPosition.x;
-                return (t =>
-                {
-                    Vector3 p = target.localPosition;
-                    target.localPosition = new Vector3(Lerp(start, endValue, t), p.y, p.z);
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z));
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.localPosition.y;
-                return (t =>
-                {
-                    Vector3 p = target.localPosition;
-                    target.localPosition = new Vector3(p.x, Lerp(start, endValue, t), p.z);
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z));
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -135,28 +113,12 @@ namespace DG.Tweening
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.localScale.x;
-                return (t =>
-                {
-                    Vector3 s = target.localScale;
-                    target.localScale = new Vector3(Lerp(start, endValue, t), s.y, s.z);
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.localScale.x, x => target.localScale = new Vector3(x, target.localScale.y, target.localScale.z));
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.localScale.y;
-                return (t =>
-                {
-                    Vector3 s = target.localScale;
-                    target.localScale = new Vector3(s.x, Lerp(start, endValue, t), s.z);
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.localScale.y, y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z));
         }
 
         // Fast takes the shortest way; FastBeyond360 turns through the euler angles as given, full turns and
@@ -238,64 +200,32 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.color.a;
-                return (t =>
-                {
-                    Color c = target.color;
-                    target.color = new Color(c.r, c.g, c.b, Lerp(start, endValue, t));
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a));
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.color.a;
-                return (t =>
-                {
-                    Color c = target.color;
-                    target.color = new Color(c.r, c.g, c.b, Lerp(start, endValue, t));
-                }, Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a));
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.alpha;
-                return (t => target.alpha = Lerp(start, endValue, t), Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.alpha, a => target.alpha = a);
         }
 
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.volume;
-                return (t => target.volume = Lerp(start, endValue, t), Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.volume, v => target.volume = v);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.anchoredPosition.y;
-                return (t => target.anchoredPosition = new Vector2(target.anchoredPosition.x, Lerp(start, endValue, t)), Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y));
         }
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float start = target.orthographicSize;
-                return (t => target.orthographicSize = Lerp(start, endValue, t), Math.Abs(endValue - start));
-            });
+            return FloatTo(target, endValue, duration, () => target.orthographicSize, size => target.orthographicSize = size);
         }
 
         public static int DOKill(this Component target, bool complete = false)
