@@ -201,6 +201,7 @@ namespace Host
                 Host.Build.Text("Name", button.transform, new Vector2(0f, 60f), data.towers.towers[i].name);
                 Image locked = Host.Build.Image("Lock", button.transform, Center, Vector2.zero, new Vector2(80f, 80f));
                 locked.raycastTarget = false;
+                Host.Build.Text("Label", locked.transform, Vector2.zero, "Locked");
                 manager.towerButtonAttributes.Add(new TowersPanelManager.TowerButtonAttiributes
                 {
                     towerButton = button,

@@ -282,6 +282,7 @@ namespace Host
             toMarket.bonusSelectManager = bonus;
             toMarket.currEvent = SelectBonusButtons.ConfirmationButton.MARKET;
             Sign("BackFromSelectBonus", t, new Vector3(-5f, -3.1f, -0.1f), "Back", MainMenuButtonEvents.BackFromSelectBonus);
+            Sign("Play", t, new Vector3(5f, -3.1f, -0.1f), "Play", MainMenuButtonEvents.Play);
 
             bonus.bonuses = Host.Build.Go("Bonuses", t).transform;
             (Bonus bonus, int price, string info)[] all =

@@ -122,21 +122,36 @@ namespace Host
             return screen.x >= 0f && screen.x <= Screen.width && screen.y >= 0f && screen.y <= Screen.height;
         }
 
-        // The object a player can touch: shown and on the screen.
+        // The object a player can touch: shown and on the screen (of those with that name or path).
         GameObject Target(string name)
         {
-            GameObject target = GameObject.Find(name);
-            if (target == null)
+            string[] path = name.Trim('/').Split('/');
+            bool shown = false;
+            foreach (GameObject go in Engine.LiveObjects())
             {
-                output.WriteLine("Nothing named " + name + " is shown");
-                return null;
+                if (go.activeInHierarchy && EndsWith(go.transform, path))
+                {
+                    shown = true;
+                    if (OnScreen(Engine.ScreenPointOf(go)) && !ScrolledAway(go))
+                    {
+                        return go;
+                    }
+                }
             }
-            if (!OnScreen(Engine.ScreenPointOf(target)) || ScrolledAway(target))
+            output.WriteLine(shown ? name + " is not on the screen" : "Nothing named " + name + " is shown");
+            return null;
+        }
+
+        static bool EndsWith(Transform t, string[] path)
+        {
+            for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
             {
-                output.WriteLine(name + " is not on the screen");
-                return null;
+                if (t == null || t.name != path[i])
+                {
+                    return false;
+                }
             }
-            return target;
+            return true;
         }
 
         static void Touch(Vector2 screen, GameObject target)
