@@ -32,6 +32,10 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (GameObject go in liveObjects)
+            {
+                MarkDestroyed(go);
+            }
             liveObjects.Clear();
             behaviours.Clear();
             colliders.Clear();
