@@ -109,6 +109,8 @@ namespace Host
         {
             GameObject boomerang = Missile("Boomerang", true, false, 0f, 0);
             boomerang.GetComponent<MissleManager>().isUndestructible = true;
+            GameObject chain = Build.Sprite("ChainLightning", null, Vector3.zero, 0.4f, 0.4f).gameObject;
+            chain.AddComponent<AnimatedTexture>().lR = chain.AddComponent<TrailRenderer>();
             GameObject guided = Build.Sprite("GuidedMissile", null, Vector3.zero, 0.3f, 0.3f).gameObject;
             guided.AddComponent<GuidedMissle>().isPooled = true;
             poolItems = new List<ObjectPooler.ObjectPoolItem>
@@ -118,7 +120,7 @@ namespace Host
                 PoolItem(Missile("NormalMissile", true, false, 0f, 0), 20),
                 PoolItem(guided, 10),
                 PoolItem(boomerang, 5),
-                PoolItem(Build.Sprite("ChainLightning", null, Vector3.zero, 0.4f, 0.4f).gameObject, 5),
+                PoolItem(chain, 5),
                 PoolItem(Effect("Thunder", true), 10),
             };
         }

@@ -94,6 +94,7 @@ namespace Host
             ui.pausePanel = Panel("PausePanel", canvas, "PAUSED");
             ui.tipImage = Host.Build.Image("TipImage", ui.pausePanel, Center, new Vector2(-300f, 50f), new Vector2(200f, 200f));
             ui.tipInfo = Host.Build.Text("TipInfo", ui.pausePanel, new Vector2(150f, 50f), "");
+            Host.Build.Rect("Sparkles", ui.pausePanel, Center, new Vector2(0f, 240f), new Vector2(400f, 100f)).gameObject.AddComponent<ParticleSystem>().gameObject.AddComponent<UnScaledParticle>();
             Button("PauseContinue", ui.pausePanel, new Vector2(-150f, -200f), "Continue", ui.PauseButtonPressed);
             Button("PauseMainMenu", ui.pausePanel, new Vector2(150f, -200f), "Main Menu", ui.MainMenu);
 
