@@ -74,7 +74,7 @@ namespace UnityEngine
             {
                 if (!c.isDestroyed)
                 {
-                    map[c] = c is Transform ? copy.AddComponent(c.GetType()) : copy.AddComponent(c.GetType());
+                    map[c] = copy.AddComponent(c.GetType());
                 }
             }
             Transform from = source.transform;
