@@ -21,6 +21,10 @@ namespace Host
 
         GameObject explosion;
         GameObject groundHit;
+        GameObject shadow;
+        GameObject freeze;
+        GameObject getHit;
+        GameObject death;
 
         public static GameData Create()
         {
@@ -155,11 +159,6 @@ namespace Host
             return go;
         }
 
-        GameObject shadow;
-        GameObject freeze;
-        GameObject getHit;
-        GameObject death;
-
         void MakeOpponents()
         {
             shadow = Build.Sprite("Shadow", null, Vector3.zero, 1f, 0.5f).gameObject;
@@ -188,7 +187,7 @@ namespace Host
             }
         }
 
-        // Tower i waits for the player's rank... the upgrades open at tower ranks 0, 1, 2, ...
+        // A tower's upgrades: the first opens at tower rank 0, the next at rank 1, and so on.
         static TDTowerUpgrades Upgrades(string tower, params string[] infos)
         {
             TDTowerUpgrades upgrades = ScriptableObject.CreateInstance<TDTowerUpgrades>();
