@@ -135,7 +135,7 @@ namespace Host
             for (int i = 0; i < items.Length; i++)
             {
                 Vector2 place = i < 4 ? new Vector2(-360f + i * 240f, 20f) : new Vector2(-120f + (i - 4) * 240f, -160f);
-                Button button = Button(names[i], panel, place, null, null);
+                Button button = Button(names[i], panel, place, i == 4 ? "No Ads" : (i == 5 ? "Restore" : null), null);
                 MarketButton marketButton = button.gameObject.AddComponent<MarketButton>();
                 marketButton.thisItem = items[i];
                 marketButton.marketManager = market;

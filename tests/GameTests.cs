@@ -175,6 +175,18 @@ namespace Tests
         }
 
         [Fact]
+        public void NoAdsBoughtKeepsTheInterstitialAway()
+        {
+            using World world = Returning(5, Save(44, 500, 200));
+            world.Play("wait 3", "tap Market", "wait 1");
+            UM_InAppPurchaseManager.Client.AnswerNextPurchasePaid();
+            world.Play("tap Noads", "tap MarketBack", "wait 1", "tap LoadButton", "wait 2", "tap StartButton");
+            Assert.Equal(1, PlayerPrefs.GetInt("IsNoAdsPurchased"));
+            Assert.True(RunUntil(world, () => world.Logged("Showing Ads"), 120f));
+            Assert.False(world.Logged("Interstitial ad shown"));
+        }
+
+        [Fact]
         public void BossPanelShowsAfterTheTenthWaveAndSendsTheBoss()
         {
             using World world = Loaded(5, Save(9, 500, 200));
@@ -332,7 +344,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ContinueWithoutGemsKeepsTheGameOverAndHomeReturnsToTheMenu()
+        public void ContinueWithoutGemsKeepsTheGameOverTheMarketSellsUnpaidAndHomeReturnsToTheMenu()
         {
             using World world = Loaded(0, Save(0, 200, 1));
             world.Play("tap StartButton");
@@ -341,6 +353,12 @@ namespace Tests
             Assert.Equal("Game Over", world.Text(UI + "GameOverPanel/Title"));
             Assert.Equal("0", world.Text(UI + "GameOverPanel/GemBox/GameOverGems"));
             Assert.Equal("0", world.Text(Lives));
+            world.Play("tap GameOverMarket", "wait 1.5", "tap Pack1");
+            Assert.Equal("$0.99", world.Text(UI + "MarketPanel/Pack1/Price"));
+            Assert.True(world.Logged("Store: purchase of pack1 not paid"));
+            Assert.Equal("0", world.Text(UI + "MarketPanel/MarketGems"));
+            world.Play("tap MarketClose", "wait 1.5");
+            Assert.Equal("Game Over", world.Text(UI + "GameOverPanel/Title"));
             world.Play("tap GameOverHome", "wait 3");
             Assert.Equal("Select Level", world.Text("Gate/SelectLevel/Label"));
             Assert.Null(world.Text("Gate/LoadButton/Label"));
