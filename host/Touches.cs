@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandIn;
 
@@ -34,14 +35,14 @@ namespace Host
                 case "tap":
                     if (words.Length == 3 && TryPoint(words[1], words[2], out Vector2 point))
                     {
-                        Touch(WorldToScreen(point), null);
+                        Touch(WorldToScreen(point));
                     }
                     else if (words.Length == 2)
                     {
                         GameObject target = Target(words[1]);
-                        if (target != null)
+                        if (target != null && Reached(target, words[1]))
                         {
-                            Touch(Engine.ScreenPointOf(target), target);
+                            Touch(Engine.ScreenPointOf(target));
                         }
                     }
                     else
@@ -53,7 +54,7 @@ namespace Host
                     if (words.Length == 4 && TryPoint(words[2], words[3], out Vector2 to))
                     {
                         GameObject target = Target(words[1]);
-                        if (target != null)
+                        if (target != null && Reached(target, words[1]))
                         {
                             Drag(target, WorldToScreen(to));
                         }
@@ -154,9 +155,55 @@ namespace Host
             return true;
         }
 
-        static void Touch(Vector2 screen, GameObject target)
+        // A touch at the object's centre reaches it when it, or something inside it, is what is on top there.
+        bool Reached(GameObject target, string name)
         {
-            Engine.MovePointer(screen, target);
+            GameObject hit = TopmostAt(Engine.ScreenPointOf(target));
+            for (Transform t = hit == null ? null : hit.transform; t != null; t = t.parent)
+            {
+                if (t == target.transform)
+                {
+                    return true;
+                }
+            }
+            output.WriteLine(name + " is covered");
+            return false;
+        }
+
+        // What the engine hands a touch at the point: the topmost UI element, else the collider nearest the camera.
+        static GameObject TopmostAt(Vector2 screen)
+        {
+            GameObject ui = TopmostUi(screen);
+            if (ui != null)
+            {
+                return ui;
+            }
+            Collider2D best = null;
+            foreach (Collider2D c in Physics2D.OverlapCircleAll(Camera.main.ScreenToWorldPoint(screen), 0f, ~(1 << 2)))
+            {
+                if (best == null || c.transform.position.z < best.transform.position.z)
+                {
+                    best = c;
+                }
+            }
+            return best == null ? null : best.gameObject;
+        }
+
+        static GameObject TopmostUi(Vector2 screen)
+        {
+            EventSystem system = EventSystem.current;
+            if (system == null)
+            {
+                return null;
+            }
+            List<RaycastResult> hits = new List<RaycastResult>();
+            system.RaycastAll(new PointerEventData(system) { position = screen }, hits);
+            return hits.Count > 0 ? hits[0].gameObject : null;
+        }
+
+        static void Touch(Vector2 screen)
+        {
+            Engine.MovePointer(screen);
             Engine.PressPointer();
             Engine.Step();
             Engine.ReleasePointer();
@@ -167,23 +214,31 @@ namespace Host
         static void Drag(GameObject target, Vector2 to)
         {
             Vector2 from = Engine.ScreenPointOf(target);
-            Engine.MovePointer(from, target);
+            Engine.MovePointer(from);
             Engine.PressPointer();
             Engine.Step();
             const int frames = 10;
             for (int i = 1; i <= frames; i++)
             {
-                Engine.MovePointer(Vector2.Lerp(from, to, (float)i / frames), null);
+                Engine.MovePointer(Vector2.Lerp(from, to, (float)i / frames));
                 Engine.Step();
             }
             Engine.ReleasePointer();
             Engine.Step();
         }
 
-        // Every text a player would see: shown, not faded out, on the screen; with its object's path.
+        // Every text a player would see: shown, not faded out or covered, on the screen; with its object's path.
         public static List<string> VisibleTexts()
         {
             List<string> texts = new List<string>();
+            List<GameObject> drawOrder = new List<GameObject>();
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (go.transform.parent == null)
+                {
+                    AddDrawn(go.transform, drawOrder);
+                }
+            }
             foreach (GameObject go in Engine.LiveObjects())
             {
                 if (!go.activeInHierarchy || !OnScreen(Engine.ScreenPointOf(go)) || ScrolledAway(go))
@@ -194,7 +249,7 @@ namespace Host
                 TextMesh mesh = go.GetComponent<TextMesh>();
                 TextMeshPro pro = go.GetComponent<TextMeshPro>();
                 string text = null;
-                if (ui != null && ui.enabled && ui.color.a > 0f && !FadedOut(go))
+                if (ui != null && ui.enabled && ui.color.a > 0f && !FadedOut(go) && !Covered(go, drawOrder))
                 {
                     text = ui.text;
                 }
@@ -228,6 +283,30 @@ namespace Host
                 }
             }
             return false;
+        }
+
+        // The UI as it is drawn: root after root, each element before its children.
+        static void AddDrawn(Transform t, List<GameObject> drawOrder)
+        {
+            drawOrder.Add(t.gameObject);
+            foreach (Transform child in t)
+            {
+                AddDrawn(child, drawOrder);
+            }
+        }
+
+        // The topmost UI element at the text's centre is drawn over it and is not the text or one of its parents.
+        static bool Covered(GameObject text, List<GameObject> drawOrder)
+        {
+            GameObject top = TopmostUi(Engine.ScreenPointOf(text));
+            for (Transform t = text.transform; t != null && top != null; t = t.parent)
+            {
+                if (t.gameObject == top)
+                {
+                    return false;
+                }
+            }
+            return top != null && drawOrder.IndexOf(top) > drawOrder.IndexOf(text);
         }
 
         static bool FadedOut(GameObject go)

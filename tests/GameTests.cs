@@ -133,8 +133,8 @@ namespace Tests
             // After the first boss the waves are weak again: each damaging tower, alone at the corner beside the
             // helper, kills some; the ice tower, the helper and the farm stay.
             using World world = Loaded(5, Save(10, 5000, 1000));
-            world.Play("drag Tower3 -4 3", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown",
-                "drag Tower12 -3 -1", "drag Tower13 -8 -3", "tap ScrollUp", "tap ScrollUp", "tap ScrollUp", "tap ScrollUp", "tap StartButton");
+            world.Play("drag Tower3 -4 3", "wait 0.5", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown",
+                "drag Tower12 -3 -1", "wait 0.5", "drag Tower13 -8 -3", "wait 0.5", "tap ScrollUp", "tap ScrollUp", "tap ScrollUp", "tap ScrollUp", "tap StartButton");
             Assert.True(RunUntil(world, () => Live<OpponentManager>().Any(o => o.slowCoroutine != null), 30f), "the ice tower slowed none");
             Assert.True(RunUntil(world, () => world.Screen().Any(p => p.Key.Contains("Farm") && p.Value == "+ 1"), 30f), "the farm earned nothing");
             foreach (int button in new[] { 1, 2, 4, 5, 6, 0, 7, 8, 9, 10, 0, 11 })
@@ -220,8 +220,14 @@ namespace Tests
             world.Play("tap -5 3.2", "wait 0.5", "tap Sell", "wait 0.5");
             Assert.Equal("795", world.Text(Gold));
             Assert.Equal(2, archer.towerDamage);
-            world.Play("tap -4 3.2", "wait 0.5", "tap AttributesClose", "wait 0.5");
+            // The open panel lies over the tower buttons: a touch there does not reach them.
+            world.Play("tap -4 3.2", "wait 0.5", "tap Tower12", "wait 0.5");
+            Assert.Contains("Tower12 is covered", world.Output);
+            Assert.Null(world.Text("GameElementsCanvas/InfoPanel/TowerName"));
+            Assert.Null(world.Text(Buttons + "Tower12/Name"));
+            world.Play("tap AttributesClose", "wait 0.5");
             Assert.Null(world.Text(Panel + "Kills"));
+            Assert.Equal("Helper Tower", world.Text(Buttons + "Tower12/Name"));
         }
 
         [Fact]

@@ -69,10 +69,10 @@ namespace UnityStandIn
 
         public static int ExceptionCount { get { return Runtime.exceptionCount; } }
 
-        // The pointer goes to a screen point; a touch that names an object passes it as the target.
-        public static void MovePointer(Vector2 screenPoint, GameObject target)
+        // The pointer goes to a screen point; what is under it there gets the touch.
+        public static void MovePointer(Vector2 screenPoint)
         {
-            Input.MovePointer(screenPoint, target);
+            Input.MovePointer(screenPoint);
         }
 
         public static void PressPointer()

@@ -27,7 +27,6 @@ namespace UnityEngine
         static bool held;
         static bool pressedThisFrame;
         static bool releasedThisFrame;
-        static GameObject forcedTarget;
         static Collider2D pressedCollider;
         static GameObject pressedHandler;
         static GameObject clickHandler;
@@ -64,17 +63,15 @@ namespace UnityEngine
             held = false;
             pressedThisFrame = false;
             releasedThisFrame = false;
-            forcedTarget = null;
             pressedCollider = null;
             pressedHandler = null;
             clickHandler = null;
             hovered.Clear();
         }
 
-        internal static void MovePointer(Vector2 screen, GameObject target)
+        internal static void MovePointer(Vector2 screen)
         {
             pointer = new Vector3(screen.x, screen.y, 0f);
-            forcedTarget = target;
         }
 
         internal static void Press()
@@ -101,13 +98,9 @@ namespace UnityEngine
             keysDown.Clear();
         }
 
-        // The UI element under the pointer (the one named by the touch, when a touch names one), else null.
+        // The topmost UI element under the pointer, else null.
         static GameObject UiUnderPointer()
         {
-            if (forcedTarget != null)
-            {
-                return forcedTarget.GetComponent<RectTransform>() != null ? forcedTarget : null;
-            }
             EventSystem system = EventSystem.current;
             if (system == null)
             {
@@ -118,13 +111,9 @@ namespace UnityEngine
             return hits.Count > 0 ? hits[0].gameObject : null;
         }
 
+        // The collider under the pointer nearest to the camera, else null.
         static Collider2D ColliderUnderPointer()
         {
-            if (forcedTarget != null)
-            {
-                Collider2D named = forcedTarget.GetComponent<Collider2D>();
-                return named != null && named.IsQueryable ? named : null;
-            }
             Camera cam = Camera.main;
             if (cam == null)
             {
