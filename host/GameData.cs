@@ -89,7 +89,7 @@ namespace Host
 
         static void Body(GameObject go, float radius, bool enabled = true)
         {
-            go.AddComponent<Rigidbody2D>().isKinematic = true;
+            go.AddComponent<Rigidbody2D>();
             CircleCollider2D col = go.AddComponent<CircleCollider2D>();
             col.radius = radius;
             col.isTrigger = true;

@@ -54,6 +54,14 @@ namespace Host
             return Host.Build.Button(name, parent, anchor ?? Center, position, new Vector2(220f, 70f), label, onClick);
         }
 
+        // A button whose label LocalizedTextSetter converts from its key.
+        static Button LocalizedButton(string name, Transform parent, Vector2 position, string key, UnityAction onClick)
+        {
+            Button button = Button(name, parent, position, key, onClick);
+            button.transform.Find("Label").gameObject.AddComponent<LocalizedTextSetter>();
+            return button;
+        }
+
         void InGameUI()
         {
             RectTransform canvas = Host.Build.Canvas("InGameUIManager");
@@ -66,6 +74,7 @@ namespace Host
             ui.goldAndRemainingOpponentsToGameOverPanel = Host.Build.Go("LivesPanel", canvas);
             ui.goldAndRemainingOpponentsToGameOverPanel.AddComponent<RectTransform>();
             ui.remainingOpponentsToGameOver = Host.Build.Text("Lives", ui.goldAndRemainingOpponentsToGameOverPanel.transform, new Vector2(-680f, 490f), "");
+            ui.goldAndRemainingOpponentsToGameOverPanel.SetActive(false);
             ui.currentWaveInfos = Host.Build.Go("CurrentWaveInfos", canvas);
             ui.currentWaveInfos.AddComponent<RectTransform>();
             ui.waveState = Host.Build.Text("Wave", ui.currentWaveInfos.transform, new Vector2(-460f, 490f), "");
@@ -95,22 +104,22 @@ namespace Host
             ui.tipImage = Host.Build.Image("TipImage", ui.pausePanel, Center, new Vector2(-300f, 50f), new Vector2(200f, 200f));
             ui.tipInfo = Host.Build.Text("TipInfo", ui.pausePanel, new Vector2(150f, 50f), "");
             Host.Build.Rect("Sparkles", ui.pausePanel, Center, new Vector2(0f, 240f), new Vector2(400f, 100f)).gameObject.AddComponent<ParticleSystem>().gameObject.AddComponent<UnScaledParticle>();
-            Button("PauseContinue", ui.pausePanel, new Vector2(-150f, -200f), "Continue", ui.PauseButtonPressed);
-            Button("PauseMainMenu", ui.pausePanel, new Vector2(150f, -200f), "Main Menu", ui.MainMenu);
+            LocalizedButton("PauseContinue", ui.pausePanel, new Vector2(-150f, -200f), "CONTINUE", ui.PauseButtonPressed);
+            LocalizedButton("PauseMainMenu", ui.pausePanel, new Vector2(150f, -200f), "MAINMENU", ui.MainMenu);
 
             ui.gameCompletedPanel = Panel("GameCompletedPanel", canvas, "MAPCOMPLETED");
             ui.gainedGemText = Host.Build.Text("GainedGems", ui.gameCompletedPanel, new Vector2(0f, 50f), "");
-            Button("CompletedContinue", ui.gameCompletedPanel, new Vector2(0f, -200f), "Continue", ui.ContinueGame);
+            LocalizedButton("CompletedContinue", ui.gameCompletedPanel, new Vector2(0f, -200f), "CONTINUE", ui.ContinueGame);
 
             ui.extremeModePanel = Panel("ExtremeModePanel", canvas, "EXTREMEMODE");
-            Button("ExtremeContinue", ui.extremeModePanel, new Vector2(0f, -200f), "Continue", ui.ContinueGame);
+            LocalizedButton("ExtremeContinue", ui.extremeModePanel, new Vector2(0f, -200f), "CONTINUE", ui.ContinueGame);
 
             ui.gameoverPanel = Panel("GameOverPanel", canvas, "GAMEOVER");
             GameOverPanel gameOver = ui.gameoverPanel.gameObject.AddComponent<GameOverPanel>();
             gameOver.inGameUUManager = ui;
             RectTransform gemBox = Host.Build.Image("GemBox", ui.gameoverPanel, Center, new Vector2(0f, 80f), new Vector2(250f, 80f)).rectTransform;
             gameOver.currentGemText = Host.Build.Text("GameOverGems", gemBox, Vector2.zero, "");
-            Button("GameOverHome", ui.gameoverPanel, new Vector2(-300f, -200f), "Home", gameOver.HomeButtonPressed);
+            LocalizedButton("GameOverHome", ui.gameoverPanel, new Vector2(-300f, -200f), "HOME", gameOver.HomeButtonPressed);
             Button("GameOverContinue", ui.gameoverPanel, new Vector2(0f, -200f), "Continue (50)", gameOver.ContinueButtonPressed);
             Button("GameOverMarket", ui.gameoverPanel, new Vector2(300f, -200f), "Market", gameOver.MarketButtonPressed);
 
@@ -227,9 +236,9 @@ namespace Host
             panel.currentTowerUpgradePriceText = Host.Build.Text("UpgradePrice", panel.priceElements.transform, Vector2.zero, "");
             panel.rankTextElements = Host.Build.Rect("RankElements", attributes, Center, new Vector2(0f, 20f), new Vector2(300f, 50f)).gameObject;
             panel.currentTowerUpgradeRankText = Host.Build.Text("UpgradeRank", panel.rankTextElements.transform, Vector2.zero, "");
-            panel.upgradeButton = Button("Upgrade", attributes, new Vector2(0f, -80f), "Upgrade", panel.UpgradeButtonPressed);
+            panel.upgradeButton = LocalizedButton("Upgrade", attributes, new Vector2(0f, -80f), "UPGRADE", panel.UpgradeButtonPressed);
             panel.upgradeLockedImage = Host.Build.Text("UpgradeLocked", panel.upgradeButton.transform, new Vector2(0f, -45f), "Locked").gameObject;
-            Button sell = Button("Sell", attributes, new Vector2(0f, -200f), "Sell", panel.TowerDestroyButtonPressed);
+            Button sell = LocalizedButton("Sell", attributes, new Vector2(0f, -200f), "SELL", panel.TowerDestroyButtonPressed);
             panel.currentTowerDestroyPriceText = Host.Build.Text("SellPrice", sell.transform, new Vector2(0f, -45f), "");
             Button("AttributesClose", attributes, new Vector2(0f, -400f), "Close", panel.CloseTowerAttributesPanelButton);
             attributes.gameObject.SetActive(false);

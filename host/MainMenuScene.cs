@@ -35,7 +35,6 @@ namespace Host
             CameraAndEvents();
             Managers();
             manager = Host.Build.Go("MainMenuManager", null).AddComponent<MainMenuManager>();
-            manager.cameraZoomTime = 0.5f;
             Scenery();
             Gate();
             LevelSelect();

@@ -88,13 +88,16 @@ namespace Tests
             using World world = new World();
             world.Play("wait 3", "tap SelectLevel", "wait 2", "tap Medium", "wait 1", "tap Play", "wait 2");
             Assert.Equal("200", world.Text(Gold));
-            Assert.Equal("150", world.Text(Lives));
             Assert.Equal("1", world.Text(Wave));
             Assert.Equal("87", world.Text(Buttons + "Tower1/Price"));
             Assert.Equal("187", world.Text(Buttons + "Tower4/Price"));
             Assert.Null(world.Text(Buttons + "Tower1/Lock/Label"));
             Assert.Equal("Locked", world.Text(Buttons + "Tower4/Lock/Label"));
             Assert.True(GameObject.Find("TutorialHand").activeSelf);
+            // The lives show from the first Start.
+            Assert.Null(world.Text(Lives));
+            world.Play("tap StartButton");
+            Assert.Equal("150", world.Text(Lives));
         }
 
         [Fact]
@@ -180,8 +183,9 @@ namespace Tests
             using World world = Returning(5, Save(44, 500, 200));
             world.Play("wait 3", "tap Market", "wait 1");
             UM_InAppPurchaseManager.Client.AnswerNextPurchasePaid();
-            world.Play("tap Noads", "tap MarketBack", "wait 1", "tap LoadButton", "wait 2", "tap StartButton");
+            world.Play("tap Noads", "tap RestorePurchase", "tap MarketBack", "wait 1", "tap LoadButton", "wait 2", "tap StartButton");
             Assert.Equal(1, PlayerPrefs.GetInt("IsNoAdsPurchased"));
+            Assert.True(StanCustomInAppManager.Instance.isNoAdsPurchased);
             Assert.True(RunUntil(world, () => world.Logged("Showing Ads"), 120f));
             Assert.False(world.Logged("Interstitial ad shown"));
         }
@@ -406,13 +410,14 @@ namespace Tests
             using World world = Loaded(2, Save(3, 321, 150, archer), 0, () => PlayerPrefs.SetInt("ARCHERRANK", 2));
             world.Play("wait 1");
             Assert.Equal("321", world.Text(Gold));
-            Assert.Equal("150", world.Text(Lives));
             Assert.Equal("4", world.Text(Wave));
             world.Play("tap -4 3.2", "wait 0.5");
             Assert.Equal("7", world.Text(Panel + "Kills"));
             Assert.Equal("Shoots twice as fast.", world.Text(Panel + "UpgradeInfo"));
             Assert.Equal("200", world.Text(Panel + "PriceElements/UpgradePrice"));
             Assert.Equal(3, TowerAt(-4f, 3f).opponentToShoot);
+            world.Play("tap StartButton");
+            Assert.Equal("150", world.Text(Lives));
         }
 
         [Fact]

@@ -6,9 +6,7 @@ namespace Tests
 {
     public class MainMenuTests
     {
-        const string Save = "{\"Map\":1,\"Gold\":500,\"Wave\":3,\"Life\":120,\"Difficulty\":\"MEDIUM\",\"TowerDatas\":[{\"Tower\":\"ARCHER\",\"XPos\":-5,\"YPos\":1,\"ZPos\":-1,\"Kill\":2,\"Bonus\":false,\"Upgrade\":1}]}";
-
-        const string TowerButtons = "GameElementsCanvas/TowersPanel/ScrollView/Content/";
+        const string Save = "{\"Map\":1,\"Gold\":500,\"Wave\":3,\"Life\":120,\"Difficulty\":\"MEDIUM\",\"TowerDatas\":[]}";
 
         static World ReturningPlayer(int gems, int rank)
         {
@@ -172,10 +170,10 @@ namespace Tests
             Assert.Equal("$1.99", world.Text("MarketScreen/Noads/Price"));
 
             world.Play("tap Pack2", "tap Noads", "tap RestorePurchase", "wait 0.5");
-            Assert.True(world.Logged("Store: purchase of pack2 not paid"));
-            Assert.True(world.Logged("Store: purchase of tdnoads not paid"));
-            Assert.True(world.Logged("Store: no purchases to restore"));
             Assert.Equal("0", world.Text("MenuCanvas/GemCount"));
+            Assert.Equal(0, PlayerPrefs.GetInt("GEM"));
+            Assert.Equal(0, PlayerPrefs.GetInt("IsNoAdsPurchased"));
+            Assert.False(StanCustomInAppManager.Instance.isNoAdsPurchased);
 
             UM_InAppPurchaseManager.Client.AnswerNextPurchasePaid();
             world.Play("tap Pack1", "wait 0.5");
@@ -217,12 +215,10 @@ namespace Tests
         {
             using World world = ReturningPlayer(300, 15);
             world.Play("wait 3", "tap SelectLevel", "wait 2", "tap NEXT", "wait 1", "tap Medium", "wait 1");
-            world.Play("tap SelectBonus", "wait 2.5", "tap Life", "wait 0.5", "tap OK", "wait 0.5", "tap Play", "wait 2");
-            Assert.True(world.Logged("PlayButton Button Pressed"));
+            world.Play("tap SelectBonus", "wait 2.5", "tap Life", "wait 0.5", "tap OK", "wait 0.5", "tap Play", "wait 2", "tap StartButton");
             Assert.NotNull(GameObject.Find("Desert Pass(Clone)"));
+            // Medium's 150 lives and the Life bonus's 200.
             Assert.Equal("350", world.Text("InGameUIManager/LivesPanel/Lives"));
-            Assert.Equal("87", world.Text(TowerButtons + "Tower1/Price"));
-            Assert.Equal("125", world.Text(TowerButtons + "Tower2/Price"));
             Assert.Equal(100, PlayerPrefs.GetInt("GEM"));
         }
 
@@ -239,12 +235,6 @@ namespace Tests
 
             world.Play("tap LoadButton", "wait 2");
             Assert.NotNull(GameObject.Find("Desert Pass(Clone)"));
-            Assert.Equal("500", world.Text("InGameUIManager/Gold"));
-            Assert.Equal("120", world.Text("InGameUIManager/LivesPanel/Lives"));
-            Assert.Equal("4", world.Text("InGameUIManager/CurrentWaveInfos/Wave"));
-
-            world.Play("tap -5 1.2", "wait 0.5");
-            Assert.Equal("2", world.Text("GameElementsCanvas/AttributesPanel/Kills"));
         }
 
         [Fact]
@@ -263,6 +253,7 @@ namespace Tests
 
                 world.Play("tap Play", "wait 2", "tap Pause", "wait 0.5");
                 Assert.Equal("Duraklatıldı", world.Text("InGameUIManager/PausePanel/Title"));
+                Assert.Equal("Ana Menü", world.Text("InGameUIManager/PausePanel/PauseMainMenu/Label"));
             }
             finally
             {

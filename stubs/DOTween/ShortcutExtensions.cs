@@ -21,7 +21,6 @@ namespace DG.Tweening
 
     public enum PathMode
     {
-        Ignore,
         Full3D,
         TopDown2D,
     }

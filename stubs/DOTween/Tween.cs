@@ -9,9 +9,7 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Unset,
         Linear,
-        InQuad,
         OutQuad,
         InOutQuad,
         InOutCubic,
@@ -20,9 +18,7 @@ namespace DG.Tweening
 
     public enum LogBehaviour
     {
-        Default,
         Verbose,
-        ErrorsOnly,
     }
 
     public delegate void TweenCallback();
@@ -204,8 +200,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InQuad:
-                    return t * t;
                 case Ease.InOutQuad:
                     return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 case Ease.InOutCubic:

@@ -90,24 +90,9 @@ namespace SimpleJSON
             return new JSONBool(value);
         }
 
-        public static implicit operator string(JSONNode node)
-        {
-            return node == null ? null : node.Value;
-        }
-
         public static implicit operator int(JSONNode node)
         {
             return node == null ? 0 : node.AsInt;
-        }
-
-        public static implicit operator float(JSONNode node)
-        {
-            return node == null ? 0 : node.AsFloat;
-        }
-
-        public static implicit operator bool(JSONNode node)
-        {
-            return node != null && node.AsBool;
         }
     }
 }

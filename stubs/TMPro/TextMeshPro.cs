@@ -6,6 +6,5 @@ namespace TMPro
     public sealed class TextMeshPro : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }

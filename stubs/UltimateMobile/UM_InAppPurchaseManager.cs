@@ -1,5 +1,6 @@
 // Stand-in for Stan's Assets Ultimate Mobile billing (UM_InAppPurchaseManager): a store that connects, lists
-// the game's products with their prices and answers every purchase unpaid. Not the real library.
+// the game's products with their prices, answers every purchase unpaid and restores only what it recorded as
+// paid in this run. Not the real library.
 // Only a test's own call (internal, seen by the Tests assembly) makes the next purchase answer paid.
 using System;
 using System.Collections.Generic;
@@ -95,9 +96,17 @@ public class UM_InAppPurchaseManager
             }
         }
 
+        // What was paid in this run and is not consumed is sent again, paid; nothing else.
         public void RestorePurchases()
         {
-            UnityEngine.Debug.Log("Store: no purchases to restore");
+            UnityEngine.Debug.Log("Store: purchases restored: " + purchased.Count);
+            foreach (string productId in new List<string>(purchased))
+            {
+                if (OnPurchaseFinished != null)
+                {
+                    OnPurchaseFinished(new UM_PurchaseResult(true, FindProduct(productId)));
+                }
+            }
         }
 
         public bool IsProductPurchased(string productId)

@@ -41,7 +41,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        readonly IEnumerator routine;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingFor;
         int yieldFrame;
@@ -52,13 +51,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
-        }
-
-        internal bool Runs(IEnumerator other)
-        {
-            return ReferenceEquals(routine, other);
         }
 
         internal void Stop()

@@ -41,11 +41,6 @@ namespace UnityEngine
             return button == 0 && held;
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && pressedThisFrame;
-        }
-
         public static bool GetMouseButtonUp(int button)
         {
             return button == 0 && releasedThisFrame;
@@ -243,7 +238,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
         public bool isTrigger;
@@ -21,20 +21,11 @@ namespace UnityEngine
             get { return transform.TransformPoint(offset); }
         }
 
-        internal virtual bool OverlapsCircle(Vector2 center, float radius)
-        {
-            return false;
-        }
+        internal abstract bool OverlapsCircle(Vector2 center, float radius);
 
-        internal virtual bool OverlapsBox(Vector2 center, Vector2 half)
-        {
-            return false;
-        }
+        internal abstract bool OverlapsBox(Vector2 center, Vector2 half);
 
-        internal virtual bool Overlaps(Collider2D other)
-        {
-            return false;
-        }
+        internal abstract bool Overlaps(Collider2D other);
 
         internal Rigidbody2D attachedBody
         {
@@ -116,7 +107,6 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public bool isKinematic;
     }
 
     public static class Physics2D

@@ -88,16 +88,9 @@ namespace UnityEngine
     {
         float simulated;
 
-        public bool isPlaying { get; private set; }
-
+        // Nothing is drawn: the effect has nothing to show.
         public void Play()
         {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         public void Simulate(float t, bool withChildren, bool restart)

@@ -163,8 +163,6 @@ namespace UnityEngine
 
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
         public void Rotate(Vector3 eulers)
         {
             localRotationValue = localRotationValue * Quaternion.Euler(eulers);
