@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The game scene (jobs 9-20 of JOBS.md) played through the host's touch lines, on the map "Green Valley".
+    // The game scene (the README's Game section) played through the host's touch lines, on the map "Green Valley".
     public class GameTests
     {
         const string UI = "InGameUIManager/";
@@ -47,19 +47,6 @@ namespace Tests
         static string Save(int wave, int gold, int life, string towers = "")
         {
             return "{\"Map\":0,\"Gold\":" + gold + ",\"Wave\":" + wave + ",\"Life\":" + life + ",\"Difficulty\":\"EASY\",\"TowerDatas\":[" + towers + "]}";
-        }
-
-        // The incomes of a wave's opponents (from 0) as the game sums them for bosses and quick starts.
-        static float WaveIncome(int wave)
-        {
-            SingleWaveElement[] elements = GameManager.Instance.currentLevelElements.levelParameters.waveParameters[wave < 10 ? wave : 10 + (wave - 10) % 5].singleWaveElements;
-            float income = 0f;
-            for (int i = 0; i < elements.Length; i++)
-            {
-                GameObject opponent = wave < 10 ? elements[i].OpponentType : GameConstants.Instance.tdOpponents.opponents[Mathf.Min((wave - 10) / 5 + i, 19)];
-                income += elements[i].Count * opponent.GetComponent<OpponentManager>().income;
-            }
-            return income;
         }
 
         static IEnumerable<T> Live<T>() where T : Component
@@ -169,12 +156,15 @@ namespace Tests
             Assert.Equal("100", world.Text(Gold));
             Assert.True(RunUntil(world, () => world.Logged("CHAOS Tower Rank Up"), 90f));
             Assert.True(world.Logged("Player Rank Up"));
-            Assert.True(world.Logged("Interstitial ad shown"));
+            Assert.True(world.Logged("Interstitial Ad was closed"));
             Assert.Equal("Rank 6", world.Text(UI + "Rank"));
             Assert.Equal(1, PlayerPrefs.GetInt("CHAOSRANK"));
             JSONNode save = JSON.Parse(PlayerPrefs.GetString("SaveData"));
             Assert.Equal(45, save["Wave"].AsInt);
-            Assert.True(save["Gold"].AsInt >= 100 + 244);
+            // 100 after the chaos tower, the 24 kills' incomes (six each of 11, 12, 13, 14: 300) and the reward 244.
+            Assert.Equal(644, save["Gold"].AsInt);
+            // 639 and the kills' lives pass rank 5's 640: the rank goes up and the experience starts again from 0.
+            Assert.Equal(0f, PlayerPrefs.GetFloat("PLAYEREXP"));
         }
 
         [Fact]
@@ -187,7 +177,7 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("IsNoAdsPurchased"));
             Assert.True(StanCustomInAppManager.Instance.isNoAdsPurchased);
             Assert.True(RunUntil(world, () => world.Logged("Showing Ads"), 120f));
-            Assert.False(world.Logged("Interstitial ad shown"));
+            Assert.False(world.Logged("Interstitial Ad was closed"));
         }
 
         [Fact]
@@ -200,8 +190,9 @@ namespace Tests
             Assert.Null(world.Text(UI + "BossPanel/Title"));
             OpponentManager boss = Live<OpponentManager>().Single(o => o.isBoss);
             Assert.Equal("Boss1(Clone)", boss.name);
-            // 0.55 x the incomes of wave 9: CalculateLifeIfBoss reads the wave before the boss's up to wave 10.
-            Assert.Equal(Mathf.FloorToInt(WaveIncome(8) * 0.55f), boss.currentLife);
+            // CalculateLifeIfBoss reads wave 9 (the one before the boss's, up to wave 10): 13 of Opponent9, income 13,
+            // 169 in all; 0.55 x 169 = 92.95.
+            Assert.Equal(92, boss.currentLife);
         }
 
         [Fact]
@@ -316,13 +307,29 @@ namespace Tests
             world.Play("wait 1.3");
             Assert.NotEqual(angle, wheel.eulerAngles.z);
             Assert.NotEqual(pulse, GameObject.Find("Towers").transform.localScale);
+            string[] before = Directory.GetFiles(".", "ScreenShot*.png");
             world.Play("key S");
-            string shot = world.Log.Single(l => l.StartsWith("Screenshot saved: ")).Substring("Screenshot saved: ".Length);
-            Assert.True(File.Exists(shot));
+            string shot = Assert.Single(Directory.GetFiles(".", "ScreenShot*.png").Except(before));
             File.Delete(shot);
-            world.Play("tap LoadButton", "wait 2", "drag Tower6 -3 0", "tap StartButton", "wait 20", "tap Pause", "wait 2");
-            Assert.NotEmpty(Live<AnimatedTexture>());
-            Assert.NotEmpty(Live<UnScaledParticle>());
+
+            // The chain lightning's texture runs through its frames while it shows.
+            world.Play("tap LoadButton", "wait 2", "drag Tower6 -3 0", "wait 0.5", "tap StartButton");
+            HashSet<Vector2> offsets = new HashSet<Vector2>();
+            for (int frame = 0; frame < 1800 && offsets.Count < 2; frame++)
+            {
+                world.Play("wait 0.01");
+                foreach (AnimatedTexture chain in Live<AnimatedTexture>().Where(a => a.gameObject.activeInHierarchy))
+                {
+                    offsets.Add(chain.lR.material.GetTextureOffset("_MainTex"));
+                }
+            }
+            Assert.Equal(2, offsets.Count);
+            // The pause panel's sparkles go on while the game's time stands still.
+            world.Play("tap Pause", "wait 2");
+            ParticleSystem sparkles = GameObject.Find("PausePanel/Sparkles").GetComponent<ParticleSystem>();
+            float time = sparkles.time;
+            world.Play("wait 0.5");
+            Assert.True(sparkles.time > time);
         }
 
         [Fact]
@@ -363,10 +370,12 @@ namespace Tests
             Assert.Equal("Game Over", world.Text(UI + "GameOverPanel/Title"));
             Assert.Equal("0", world.Text(UI + "GameOverPanel/GemBox/GameOverGems"));
             Assert.Equal("0", world.Text(Lives));
-            world.Play("tap GameOverMarket", "wait 1.5", "tap Pack1");
+            world.Play("tap GameOverMarket", "wait 1.5", "tap Pack1", "tap Noads", "tap Restore");
             Assert.Equal("$0.99", world.Text(UI + "MarketPanel/Pack1/Price"));
-            Assert.True(world.Logged("Store: purchase of pack1 not paid"));
             Assert.Equal("0", world.Text(UI + "MarketPanel/MarketGems"));
+            Assert.Equal(0, PlayerPrefs.GetInt("GEM"));
+            Assert.Equal(0, PlayerPrefs.GetInt("IsNoAdsPurchased"));
+            Assert.False(StanCustomInAppManager.Instance.isNoAdsPurchased);
             world.Play("tap MarketClose", "wait 1.5");
             Assert.Equal("Game Over", world.Text(UI + "GameOverPanel/Title"));
             world.Play("tap GameOverHome", "wait 3");
@@ -383,7 +392,9 @@ namespace Tests
             world.Play("tap BossStart", "wait 1");
             OpponentManager boss = Live<OpponentManager>().Single(o => o.isBoss);
             Assert.Equal("Boss2(Clone)", boss.name);
-            Assert.Equal(Mathf.FloorToInt(WaveIncome(19) * 0.55f), boss.currentLife);
+            // Wave 20's set (the fifth that repeats): six each of Opponent2 to Opponent5, incomes 6 + 7 + 8 + 9 = 30,
+            // 180 in all; 0.55 x 180 = 99.
+            Assert.Equal(99, boss.currentLife);
         }
 
         [Fact]
@@ -427,13 +438,10 @@ namespace Tests
             world.Play("wait 3", "tap SelectLevel", "wait 2", "tap SelectBonus", "wait 2", "tap QuickStart", "wait 1", "tap OK", "wait 1", "tap Play", "wait 2");
             Assert.Equal(0, PlayerPrefs.GetInt("GEM"));
             Assert.Equal("25", world.Text(Wave));
-            // 200, then each skipped wave's incomes and reward, and for each tenth 0.55 x its incomes and a reward.
-            float gold = 200f;
-            for (int wave = 0; wave < 24; wave++)
-            {
-                gold += WaveIncome(wave) + 200 + wave + (wave % 10 == 0 && wave > 0 ? Mathf.FloorToInt(WaveIncome(wave) * 0.55f) + 200 + wave : 0);
-            }
-            Assert.Equal(gold.ToString("F0"), world.Text(Gold));
+            // 200; the incomes of waves 1-24: 985 (waves 1-10, (5 + i)^2), 516 and 600 (the five sets, six of each
+            // opponent), 480 (waves 21-24); the rewards 200 + i for i 0-23: 5076; the bosses after waves 10 and 20:
+            // 16 + 210 and 23 + 220. 200 + 2581 + 5076 + 469 = 8326.
+            Assert.Equal("8326", world.Text(Gold));
         }
     }
 }

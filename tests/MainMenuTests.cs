@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -240,25 +239,16 @@ namespace Tests
         [Fact]
         public void TurkishMachineShowsTurkishTexts()
         {
-            CultureInfo culture = CultureInfo.CurrentUICulture;
-            try
-            {
-                CultureInfo.CurrentUICulture = new CultureInfo("tr-TR");
-                using World world = new World();
-                world.Play("wait 3", "tap SelectLevel", "wait 2");
-                Assert.Equal("Kolay", world.Text("LevelSelect/DifficultyInfo"));
+            using World world = new World(culture: "tr-TR");
+            world.Play("wait 3", "tap SelectLevel", "wait 2");
+            Assert.Equal("Kolay", world.Text("LevelSelect/DifficultyInfo"));
 
-                world.Play("tap Hard", "wait 1");
-                Assert.Equal("Zor", world.Text("LevelSelect/DifficultyInfo"));
+            world.Play("tap Hard", "wait 1");
+            Assert.Equal("Zor", world.Text("LevelSelect/DifficultyInfo"));
 
-                world.Play("tap Play", "wait 2", "tap Pause", "wait 0.5");
-                Assert.Equal("Duraklatıldı", world.Text("InGameUIManager/PausePanel/Title"));
-                Assert.Equal("Ana Menü", world.Text("InGameUIManager/PausePanel/PauseMainMenu/Label"));
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = culture;
-            }
+            world.Play("tap Play", "wait 2", "tap Pause", "wait 0.5");
+            Assert.Equal("Duraklatıldı", world.Text("InGameUIManager/PausePanel/Title"));
+            Assert.Equal("Ana Menü", world.Text("InGameUIManager/PausePanel/PauseMainMenu/Label"));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Host;
@@ -17,8 +18,10 @@ namespace Tests
         readonly StringWriter output = new StringWriter();
         readonly Touches touches;
 
-        public World(Action<World> beforeStart = null)
+        // The machine's UI culture is the one named, English unless a test asks for another.
+        public World(Action<World> beforeStart = null, string culture = "en-US")
         {
+            CultureInfo.CurrentUICulture = new CultureInfo(culture);
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
             UnityEngine.Random.InitState(7);
             Engine.Reset();

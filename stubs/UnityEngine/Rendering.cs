@@ -19,6 +19,12 @@ namespace UnityEngine
             offsets[propertyName] = value;
         }
 
+        public Vector2 GetTextureOffset(string propertyName)
+        {
+            Vector2 offset;
+            return offsets.TryGetValue(propertyName, out offset) ? offset : Vector2.zero;
+        }
+
         public void SetTextureScale(string propertyName, Vector2 value)
         {
             scales[propertyName] = value;
@@ -86,7 +92,7 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        float simulated;
+        public float time { get; private set; }
 
         // Nothing is drawn: the effect has nothing to show.
         public void Play()
@@ -95,7 +101,7 @@ namespace UnityEngine
 
         public void Simulate(float t, bool withChildren, bool restart)
         {
-            simulated = restart ? t : simulated + t;
+            time = restart ? t : time + t;
         }
     }
 
