@@ -94,7 +94,7 @@ public class InGameUIManager : MonoBehaviour
         }
         else
         {
-            if (!isStartButtonActive)
+            if (isStartButtonActive)
             {
                 StartButtonPressed();
             }

@@ -121,9 +121,14 @@ namespace Tests
         public void EachTowerActsAsItsScriptSays()
         {
             // After the first boss the waves are weak again: each damaging tower, alone at the corner beside the
-            // helper, kills some; the ice tower, the helper and the farm stay.
+            // helper, kills some; the ice tower, the helper and the farm stay; a Zeus tower far from the roads kills none.
+            // The opponents are immune to stun: the whirlwind's hammer hits them all the same.
             using World world = Loaded(5, Save(10, 5000, 1000));
-            world.Play("drag Tower3 -4 3", "wait 0.5", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown",
+            foreach (GameObject opponent in GameConstants.Instance.tdOpponents.opponents)
+            {
+                opponent.GetComponent<OpponentManager>().isImmuneToStun = true;
+            }
+            world.Play("drag Tower4 -7 -4", "wait 0.5", "drag Tower3 -4 3", "wait 0.5", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown", "tap ScrollDown",
                 "drag Tower12 -3 -1", "wait 0.5", "drag Tower13 -8 -3", "wait 0.5", "tap ScrollUp", "tap ScrollUp", "tap ScrollUp", "tap ScrollUp", "tap StartButton");
             Assert.True(RunUntil(world, () => Live<OpponentManager>().Any(o => o.slowCoroutine != null), 30f), "the ice tower slowed none");
             Assert.True(RunUntil(world, () => world.Screen().Any(p => p.Key.Contains("Farm") && p.Value == "+ 1"), 30f), "the farm earned nothing");
@@ -142,6 +147,7 @@ namespace Tests
                 Assert.Equal(tower.kills.ToString(), world.Text(Panel + "Kills"));
                 world.Play("tap Sell", "wait 1");
             }
+            Assert.Equal(0, TowerAt(-7f, -4f).kills);
         }
 
         [Fact]

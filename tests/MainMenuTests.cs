@@ -64,6 +64,11 @@ namespace Tests
             world.Play("tap BackFromSelectLevel", "wait 2");
             Assert.Null(world.Text("LevelSelect/Props/Income"));
             Assert.Equal("Select Level", world.Text("Gate/SelectLevel/Label"));
+
+            // Left on the last map, the level select opens again on the first with NEXT shown.
+            world.Play("tap SelectLevel", "wait 2", "tap NEXT", "wait 1", "tap BackFromSelectLevel", "wait 2", "tap SelectLevel", "wait 2");
+            Assert.Equal("+ 100", world.Text("LevelSelect/Props/Income"));
+            Assert.Equal(">", world.Text("LevelSelect/Props/NEXT/Label"));
         }
 
         [Fact]

@@ -128,6 +128,7 @@ public class ObjectPooler : MonoBehaviour
 		foreach(GameObject item in instantiatedItems)
 		{
 			Destroy(item);
+			itemsToPool.ForEach(pool => pool.pooledObjects.Remove(item));
 		}
 		instantiatedItems.Clear();
 		foreach (ObjectPoolItem item in itemsToPool)

@@ -48,7 +48,7 @@ public class TrapTower : MonoBehaviour
 
 	void LaunchMissile (Vector3 missilePos)
 	{
-		if (GetChildCount () <= maxTrapCount) {
+		if (GetChildCount () < maxTrapCount) {
 			createdMissle = Instantiate (currentManager.towerMissle, missilePos, Quaternion.identity);
 			if (createdMissle.GetComponent<TrapBomb> () != null) {
 				createdMissle.GetComponent<TrapBomb> ().relatedTower = currentManager;

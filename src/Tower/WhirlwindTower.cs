@@ -59,10 +59,8 @@ public class WhirlwindTower : MonoBehaviour
 		if (opponentInRange > 0) {
 			lockedTargets.Clear ();
 			foreach (Collider2D target in colsInArea) {
-				if (target.GetComponent<OpponentManager> ().stunCoroutine == null && !target.GetComponent<OpponentManager> ().isImmuneToStun) {
-					foundOpponentsToShoot++;
-					lockedTargets.Add (target.gameObject);
-				}
+				foundOpponentsToShoot++;
+				lockedTargets.Add (target.gameObject);
 			}
 
 			if (foundOpponentsToShoot > 0)

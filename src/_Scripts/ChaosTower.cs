@@ -59,7 +59,7 @@ public class ChaosTower : MonoBehaviour {
                 }
 
             }
-            else if (currentManager.opponentToShoot > 1)
+            else
             {
                 if (opponentInRange >= currentManager.opponentToShoot)
                 {

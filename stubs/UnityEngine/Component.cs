@@ -90,6 +90,11 @@ namespace UnityEngine
             Runtime.Invoke(this, methodName, time);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Runtime.CancelInvoke(this, methodName);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);

@@ -332,6 +332,11 @@ namespace UnityEngine
             invokes.Add((owner, method, Time.time + delay));
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            invokes.RemoveAll(invoke => invoke.owner == owner && invoke.method == method);
+        }
+
         internal static void ScheduleDestroy(Object target, float delay)
         {
             destroyQueue.Add((target, Time.time + delay));

@@ -228,6 +228,7 @@ public class OpponentManager : MonoBehaviour {
 
         if (slowCoroutine != null) {
             StopCoroutine(slowCoroutine);
+            Destroy(createdFreeze);
         }
         slowCoroutine = StartCoroutine(StartSlowAreaCoroutine(iceDuration));
     }

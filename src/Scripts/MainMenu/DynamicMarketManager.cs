@@ -31,6 +31,7 @@ public class DynamicMarketManager : MonoBehaviour
 
         for (int i = 0; i < backWheels.Length; i++)
         {
+            backWheels[i].transform.DOKill();
             if (i % 2 == 0)
             {
                 backWheels[i].transform.DORotate(new Vector3(0, 0, 359), 15, RotateMode.FastBeyond360).SetSpeedBased().SetLoops(-1).SetEase(Ease.Linear);
@@ -43,6 +44,7 @@ public class DynamicMarketManager : MonoBehaviour
 
         for (int i = 0; i < frontWheels.Length; i++)
         {
+            frontWheels[i].transform.DOKill();
             if (i % 2 == 0)
             {
                 frontWheels[i].transform.DORotate(new Vector3(0, 0, 359), 25, RotateMode.FastBeyond360).SetSpeedBased().SetLoops(-1).SetEase(Ease.Linear);
@@ -55,6 +57,7 @@ public class DynamicMarketManager : MonoBehaviour
 
         for (int i = 0; i < middleWheels.Length; i++)
         {
+            middleWheels[i].transform.DOKill();
             middleWheels[i].transform.DORotate(new Vector3(0, 0, -359), 55, RotateMode.FastBeyond360).SetSpeedBased().SetLoops(-1).SetEase(Ease.Linear);
         }
     }

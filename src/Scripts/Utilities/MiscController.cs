@@ -17,6 +17,8 @@ public class MiscController : MonoBehaviour
         if(thisAnimator != null)
         {
             selfDestroyTime = thisAnimator.GetCurrentAnimatorStateInfo(0).length;
+            CancelInvoke("DisableGO");
+            Invoke("DisableGO", selfDestroyTime);
         }
         if(!isPooled)
         {

@@ -355,7 +355,10 @@ public class SoundManager : MonoBehaviour
                     menuBgMusic.DOFade(1, 1);
                 }
                 else
+                {
+                    menuBgMusic.volume = 1;
                     menuBgMusic.Play();
+                }
                 break;
 
             case BgSoundTypes.INGAMEBGMUSIC:
@@ -368,7 +371,10 @@ public class SoundManager : MonoBehaviour
                     ingameBgMusic.DOFade(1, 1);
                 }
                 else
+                {
+                    ingameBgMusic.volume = 1;
                     ingameBgMusic.Play();
+                }
                 break;
 
             case BgSoundTypes.AMBIENCE:

@@ -28,7 +28,7 @@ public class ResizeBgToFitScreen : MonoBehaviour
         }
         screenHeight = Camera.main.orthographicSize * 2f;
         screenWidth = screenHeight * Camera.main.aspect;
-        bgHeight = spriteRenderer.bounds.size.y * base.gameObject.transform.localScale.y;
+        bgHeight = spriteRenderer.bounds.size.y / base.gameObject.transform.localScale.y;
         bgWidth = spriteRenderer.bounds.size.x / base.transform.localScale.x;
         FitScreen();
     }

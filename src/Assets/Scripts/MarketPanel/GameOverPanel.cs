@@ -9,7 +9,7 @@ public class GameOverPanel : MonoBehaviour {
     public Text currentGemText;
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
         currentGemText.text = GameConstants.Instance.GetPlayerGem() + "";
 	}
 	

@@ -37,7 +37,6 @@ public class GhostOfMagicTower : MonoBehaviour
         for (int i = 0; i < GameManager.Instance.opponentGenerator.totalPathCount; i++)
         {
             currentWaypoints = GameManager.Instance.opponentGenerator.pathVariables[i].Wps;
-            totalWaypoints = currentWaypoints.Count;
             foreach (var item in currentWaypoints)
             {
                 if(Vector2.Distance(item, transform.position) < currentWaypointDistance)
@@ -45,6 +44,7 @@ public class GhostOfMagicTower : MonoBehaviour
                     currentWaypointDistance = Vector2.Distance(item, transform.position);
                     closestWaypointIndex = currentWaypoints.IndexOf(item);
                     selectedWaypoints = currentWaypoints;
+                    totalWaypoints = currentWaypoints.Count;
                 }
             }
         }

@@ -184,7 +184,7 @@ public class ZepplineTower : MonoBehaviour {
         {
             if (!GameManager.Instance.isCurrentWaveEnd)
             {
-                vectorRotationFactor = 360 / missileCount;
+                vectorRotationFactor = 360f / missileCount;
                 for (int i = 0; i < missileCount; i++)
                 {
                     throwVector = Quaternion.Euler(0, 0, vectorRotationFactor * i) * transform.up;

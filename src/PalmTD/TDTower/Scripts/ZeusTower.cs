@@ -17,6 +17,7 @@ public class ZeusTower : MonoBehaviour {
     // Use this for initialization
     void Start () {
         lockedTargets= new List<GameObject>();
+        CalculateCurrentMaxRangeDist();
     }
 	
 	// Update is called once per frame
@@ -36,7 +37,7 @@ public class ZeusTower : MonoBehaviour {
 
     private bool CheckOpponentToAttack()
     {
-        alltargets = GameObject.FindGameObjectsWithTag("Enemy");
+        alltargets = System.Array.FindAll(GameObject.FindGameObjectsWithTag("Enemy"), target => Vector2.Distance(target.transform.position, transform.position) <= currentMaxRangeDist);
         foundEnemyCount = alltargets.Length;
 
         if (foundEnemyCount > 0)

@@ -184,6 +184,7 @@ public class LevelSelectManager : MonoBehaviour
             {
                 GameManager.Instance.selectedMap = 0;
                 prevButton.SetActive(false);
+                nextButton.SetActive(currentMap + 1 < totalMapCount);
                 GameManager.Instance.selectedMap = currentMap;
             }
             else if (isNext)

@@ -42,7 +42,7 @@ public class MainMenuTowersFactory : MonoBehaviour
 
         StartCoroutine(AnimateLamp());
         singleWheel.transform.DORotate(singleWheel.transform.localEulerAngles + new Vector3(0, 0, 360), 5, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
-        playerRankWheel.transform.DORotate(singleWheel.transform.localEulerAngles + new Vector3(0, 0, 360), 5, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
+        playerRankWheel.transform.DORotate(playerRankWheel.transform.localEulerAngles + new Vector3(0, 0, 360), 5, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
         playerRankText.text = "Rank " + GameConstants.Instance.GetPlayerRank().ToString();
         towerRankBar.transform.localScale = new Vector3(GameConstants.Instance.TowerRankUpPercentage(GameConstants.Instance.tdTowers.towers[0].towerType) * towerRankBarInitialXScale, towerRankBar.transform.localScale.y, 1);
         StartCoroutine(ActivatePlayerRank(false));
