@@ -34,7 +34,7 @@ public class BonusManager : MonoBehaviour
         }
         else
         {
-            Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 

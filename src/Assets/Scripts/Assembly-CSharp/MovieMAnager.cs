@@ -13,7 +13,7 @@ public class MovieMAnager : MonoBehaviour
 
     private void Start()
     {
-        image.gameObject.SetActive(value: true);
+        image.gameObject.SetActive(true);
         SetVideoDimensions();
         videoPlayer.Play();
     }
@@ -26,14 +26,14 @@ public class MovieMAnager : MonoBehaviour
         }
         if (isVideoBegin && !videoPlayer.isPlaying)
         {
-            image.gameObject.SetActive(value: false);
-            base.gameObject.SetActive(value: false);
+            image.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
     }
 
     private void SetVideoDimensions()
     {
-        videoRatio = (float)((int)videoPlayer.clip.width) / (float)((int)videoPlayer.clip.height);
-        image.sizeDelta = new Vector2(Screen.width, (float)Screen.width / videoRatio);
+        videoRatio = (float)videoPlayer.clip.width / videoPlayer.clip.height;
+        image.sizeDelta = new Vector2(Screen.width, Screen.width / videoRatio);
     }
 }

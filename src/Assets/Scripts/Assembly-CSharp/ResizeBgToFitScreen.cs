@@ -28,8 +28,8 @@ public class ResizeBgToFitScreen : MonoBehaviour
         }
         screenHeight = Camera.main.orthographicSize * 2f;
         screenWidth = screenHeight * Camera.main.aspect;
-        bgHeight = spriteRenderer.bounds.size.y / base.gameObject.transform.localScale.y;
-        bgWidth = spriteRenderer.bounds.size.x / base.transform.localScale.x;
+        bgHeight = spriteRenderer.bounds.size.y / gameObject.transform.localScale.y;
+        bgWidth = spriteRenderer.bounds.size.x / transform.localScale.x;
         FitScreen();
     }
 
@@ -45,8 +45,8 @@ public class ResizeBgToFitScreen : MonoBehaviour
         }
         bgScaleFactor *= 1.005f;
         GameManager.Instance.bgScaleFactor = bgScaleFactor;
-        base.transform.localScale = new Vector3(bgScaleFactor, bgScaleFactor, bgScaleFactor);
-        base.transform.localPosition = new Vector3((float)horizontalIndex * screenWidth, 0f, base.transform.localPosition.z);
+        transform.localScale = new Vector3(bgScaleFactor, bgScaleFactor, bgScaleFactor);
+        transform.localPosition = new Vector3(horizontalIndex * screenWidth, 0f, transform.localPosition.z);
         if (GameManager.Instance.opponentGenerator != null)
         {
             GameManager.Instance.opponentGenerator.InitPaths(paths);

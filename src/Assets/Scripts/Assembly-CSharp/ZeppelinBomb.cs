@@ -26,13 +26,13 @@ public class ZeppelinBomb : MonoBehaviour
     {
         if (!isBombPlaced)
         {
-            base.transform.Rotate(new Vector3(0f, 0f, 10f));
+            transform.Rotate(new Vector3(0f, 0f, 10f));
         }
     }
 
     public IEnumerator SendBomb()
     {
-        base.transform.DOMove(target, 0.5f);
+        transform.DOMove(target, 0.5f);
         yield return new WaitForSeconds(0.5f);
         isBombPlaced = true;
         GetComponent<CircleCollider2D>().enabled = true;
@@ -43,32 +43,30 @@ public class ZeppelinBomb : MonoBehaviour
         if (collision.tag.Equals("Enemy"))
         {
             ObjectPooler.Instance.GetPooledObject("GroundHit", collision.transform.position);
-            colsInAreaForExplosion = Physics2D.OverlapCircleAll(base.transform.position, 1.5f, relatedTower.layerMask);
-            Collider2D[] array = colsInAreaForExplosion;
-            foreach (Collider2D collider2D in array)
+            colsInAreaForExplosion = Physics2D.OverlapCircleAll(transform.position, 1.5f, relatedTower.layerMask);
+            foreach (Collider2D col in colsInAreaForExplosion)
             {
-                if (base.gameObject != collider2D.gameObject)
+                if (gameObject != col.gameObject)
                 {
-                    collider2D.GetComponent<OpponentManager>().OpponentGetHit(ExplosionDamage, relatedTower);
+                    col.GetComponent<OpponentManager>().OpponentGetHit(ExplosionDamage, relatedTower);
                 }
             }
-            Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 
     private IEnumerator CountDownBomb()
     {
         yield return new WaitForSeconds(1f);
-        Object.Instantiate(explosionEffect, base.transform.position, Quaternion.identity);
-        colsInAreaForExplosion = Physics2D.OverlapCircleAll(base.transform.position, 1.5f, relatedTower.layerMask);
-        Collider2D[] array = colsInAreaForExplosion;
-        foreach (Collider2D collider2D in array)
+        Instantiate(explosionEffect, transform.position, Quaternion.identity);
+        colsInAreaForExplosion = Physics2D.OverlapCircleAll(transform.position, 1.5f, relatedTower.layerMask);
+        foreach (Collider2D col in colsInAreaForExplosion)
         {
-            if (base.gameObject != collider2D.gameObject)
+            if (gameObject != col.gameObject)
             {
-                collider2D.GetComponent<OpponentManager>().OpponentGetHit(ExplosionDamage, relatedTower);
+                col.GetComponent<OpponentManager>().OpponentGetHit(ExplosionDamage, relatedTower);
             }
         }
-        Object.Destroy(base.gameObject);
+        Destroy(gameObject);
     }
 }
